@@ -18,11 +18,12 @@ public class Scene {
 
 public static class Scenes {
 
-	public static readonly string[] names = { "titles" };
+	public static readonly string[] names = { "titles", "ocean" };
 
 	public static Scene Build(string name) {
 		switch (name) {
 			case "titles": return Titles();
+			case "ocean": return Ocean();
 			default: throw new ArgumentException("no scene " + name);
 		}
 	}
@@ -91,6 +92,80 @@ public static class Scenes {
 				() => credit.enabled ? "credit: " + credit.text + ", brightness " + credit.color.r.ToString("F1") : "credit hidden",
 			},
 			values = () => "phase " + titles.phase + ", sounds " + main.GetComponent<AudioSource>().plays,
+		};
+	}
+
+	static Scene Ocean() {
+		Make("world", null, Vector3.zero);
+		GameObject player = Make("player", null, Vector3.zero);
+		Rigidbody body = player.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		body.drag = 1f;
+		Camera camera = MainCamera(player.transform, Vector3.zero);
+		GameObject water = Make("water", null, Vector3.zero);
+		water.AddComponent<Renderer>();
+		water.AddComponent<waterWave>().height = 0.2f;
+		for (int i = 0; i < 5; i++) {
+			GameObject shaft = Make("underwaterShaft" + i, null, new Vector3(i * 4 - 8, -6, 6));
+			shaft.AddComponent<Renderer>();
+			shaft.AddComponent<shaftAnimator>().target = player;
+		}
+		LensFlare flare = Make("sunFlare", null, new Vector3(0, 50, 30)).AddComponent<LensFlare>();
+		Light sun = Make("sun", null, new Vector3(0, 20, 0)).AddComponent<Light>();
+		ParticleSystem blood = Make("slugBlood", camera.transform, new Vector3(0, -0.5f, 1)).AddComponent<ParticleSystem>();
+		Make("slugDeath", camera.transform, new Vector3(0, -0.5f, 1));
+
+		GameObject source = Engine.Prefab(new GameObject("source"));
+		source.AddComponent<AudioSource>();
+		source.AddComponent<AudioLowPassFilter>();
+		GameObject creature = Engine.Prefab(new GameObject("creature"));
+		creature.AddComponent<Rigidbody>().useGravity = false;
+		creature.AddComponent<Renderer>();
+		creature.AddComponent<SphereCollider>().radius = 1f;
+		creature.AddComponent<SeaCreature>();
+		GameObject pieces = Engine.Prefab(new GameObject("trilobitePieces"));
+		for (int i = 0; i < 5; i++) {
+			GameObject piece = Make("piece" + i, pieces.transform, new Vector3(i * 0.1f, 0, 0));
+			Rigidbody rb = piece.AddComponent<Rigidbody>();
+			rb.useGravity = false;
+			rb.drag = 0.5f;
+			piece.AddComponent<Renderer>();
+			piece.AddComponent<triloPiece>();
+		}
+
+		GameObject main = new GameObject("main");
+		main.AddComponent<AudioSource>();
+		main.AddComponent<levelFader>();
+		mainOcean ocean = main.AddComponent<mainOcean>();
+		ocean.slugPrefab = creature;
+		ocean.sourcePrefab = source;
+		ocean.trilobitePiecesPrefab = pieces;
+		ocean.ambiance = Make("ambiance", null, Vector3.zero);
+		ocean.elevationForce = 120f;
+		ocean.colorDeep = new Color(0, 0.05f, 0.1f);
+		ocean.colorShallow = new Color(0.2f, 0.5f, 0.6f);
+		ocean.shaftMinColor = new Color(0.2f, 0.3f, 0.4f, 0.2f);
+		ocean.shaftMaxColor = new Color(0.6f, 0.8f, 0.9f, 0.6f);
+		ocean.sunFlareMinColor = new Color(0.3f, 0.4f, 0.5f);
+		ocean.sunFlareMaxColor = Color.white;
+
+		// Creatures leave the scene only when eaten.
+		List<SeaCreature> spawned = new List<SeaCreature>();
+		return new Scene {
+			events = new Func<string>[] {
+				() => "creatures spawned " + spawned.Union(Engine.All<SeaCreature>()).Count(),
+				() => "eaten " + (spawned = spawned.Union(Engine.All<SeaCreature>()).ToList()).Count(c => c == null) + ", tracked " + ocean.slugs.Count,
+				() => "trilobite pieces " + Engine.All<triloPiece>().Count(),
+			},
+			// The pieces sink and, in their last second, fade.
+			values = () => "depth " + player.transform.position.y.ToString("F2") + ", speed " + body.velocity.magnitude.ToString("F2")
+				+ ", sun " + sun.intensity.ToString("F2") + ", flare " + flare.brightness.ToString("F2") + ", water opacity " + water.GetComponent<Renderer>().material.GetFloat("_opacity").ToString("F2")
+				+ ", background " + camera.backgroundColor + ", blood " + blood.enableEmission + ", listener " + AudioListener.volume.ToString("F2")
+				+ string.Concat(Engine.All<triloPiece>().Take(1).Select(p => ", piece y " + p.transform.position.y.ToString("F2") + " alpha " + p.GetComponent<Renderer>().material.color.a.ToString("F2"))),
+			head = () => {
+				SeaCreature target = Engine.All<SeaCreature>().OrderBy(c => Vector3.Angle(c.transform.position - camera.transform.position, camera.transform.forward)).FirstOrDefault();
+				if (target != null) camera.transform.LookAt(target.transform.position);
+			},
 		};
 	}
 }
