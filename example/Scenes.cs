@@ -6,6 +6,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
 
 /// <summary>A built scene: what to print when it changes, what to print each second, and the
 /// player's head, turned once a frame.</summary>
@@ -18,12 +19,14 @@ public class Scene {
 
 public static class Scenes {
 
-	public static readonly string[] names = { "titles", "ocean" };
+	public static readonly string[] names = { "titles", "ocean", "island", "italy" };
 
 	public static Scene Build(string name) {
 		switch (name) {
 			case "titles": return Titles();
 			case "ocean": return Ocean();
+			case "island": return Island();
+			case "italy": return Italy();
 			default: throw new ArgumentException("no scene " + name);
 		}
 	}
@@ -165,6 +168,79 @@ public static class Scenes {
 			head = () => {
 				SeaCreature target = Engine.All<SeaCreature>().OrderBy(c => Vector3.Angle(c.transform.position - camera.transform.position, camera.transform.forward)).FirstOrDefault();
 				if (target != null) camera.transform.LookAt(target.transform.position);
+			},
+		};
+	}
+
+	static Scene Island() {
+		GameObject player = Make("player", null, Vector3.zero);
+		player.AddComponent<CharacterController>();
+		Camera camera = MainCamera(player.transform, new Vector3(0, 0.5f, 0));
+		ColorCorrectionCurves curves = camera.gameObject.AddComponent<ColorCorrectionCurves>();
+		IslandOverlay overlay = camera.gameObject.AddComponent<IslandOverlay>();
+		overlay.material = new Material((Shader)null);
+		GameObject fruit = Make("fruit", null, new Vector3(3, 1, 40));
+		Make("fruit mesh", fruit.transform, Vector3.zero).AddComponent<Renderer>();
+		AudioSource synth = Make("synth", null, Vector3.zero).AddComponent<AudioSource>();
+		GameObject armContainer = Make("armContainer", null, Vector3.zero);
+		GameObject arm = Make("arm", armContainer.transform, new Vector3(0.3f, -0.3f, 0.5f));
+		arm.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { blendShapeCount = 1 };
+
+		GameObject main = new GameObject("main");
+		main.AddComponent<levelFader>();
+		mainIsland island = main.AddComponent<mainIsland>();
+		island.startArmColor = new Color(0.8f, 0.6f, 0.5f);
+		island.endArmColor = new Color(0.4f, 0.9f, 0.4f);
+		return new Scene {
+			events = new Func<string>[] { () => "arm " + (arm.activeSelf ? "shown" : "hidden") },
+			values = () => "distance " + Vector3.Distance(fruit.transform.position, camera.transform.position).ToString("F2") + ", camera height " + camera.transform.localPosition.y.ToString("F2")
+				+ ", saturation " + curves.saturation.ToString("F2") + ", overlay " + overlay.intensity.ToString("F2") + ", synth " + synth.volume.ToString("F2")
+				+ ", hand " + island.blendHand.ToString("F0") + ", listener " + AudioListener.volume.ToString("F2"),
+			head = () => camera.transform.LookAt(fruit.transform.position),
+		};
+	}
+
+	static Scene Italy() {
+		GameObject player = Make("player", null, new Vector3(0, 0.8f, 0));
+		player.AddComponent<CharacterController>();
+		Camera camera = MainCamera(player.transform, new Vector3(0, 1, 0));
+		GameObject phone = Make("phone", camera.transform, new Vector3(0.5f, -0.6f, 0.5f));
+		AudioSource shutter = phone.AddComponent<AudioSource>();
+		Make("phoneFlash", phone.transform, Vector3.zero).AddComponent<Renderer>();
+		Make("phoneCamera", phone.transform, Vector3.zero).AddComponent<Camera>();
+		foreach (string sound in new[] { "teleportSound", "movementSound", "ambientSound" }) Make(sound, null, Vector3.zero).AddComponent<AudioSource>();
+
+		string[] names = { "ferrara", "firenze", "pisa", "roma" };
+		List<Landmark> landmarks = new List<Landmark>();
+		for (int i = 0; i < names.Length; i++) {
+			GameObject landmark = Make(names[i], null, new Vector3(i % 2 == 0 ? -20 : 20, 0, 40 + i * 30));
+			landmark.AddComponent<AudioSource>();
+			landmarks.Add(landmark.AddComponent<Landmark>());
+			for (int k = 0; k < 2; k++) {
+				Material look = Make("part" + k, landmark.transform, new Vector3(0, k * 3, 0)).AddComponent<Renderer>().material;
+				if (i % 2 == 0) {
+					look.SetColor("_topcolor", new Color(0.9f, 0.8f, 0.6f));
+					look.SetColor("_bottomcolor", new Color(0.5f, 0.4f, 0.3f));
+					look.SetFloat("_size", 4f);
+				} else {
+					look.color = new Color(0.7f, 0.3f, 0.2f);
+				}
+			}
+		}
+
+		GameObject main = new GameObject("main");
+		main.AddComponent<levelFader>();
+		mainItaly italy = main.AddComponent<mainItaly>();
+		italy.MIN_SPEED = 0.1f;
+		return new Scene {
+			events = new Func<string>[] {
+				() => "phone " + (phone.activeSelf ? "raised" : "down") + ", shots " + shutter.plays,
+				() => string.Join(", ", landmarks.Select(l => l.name + (l.digitized ? " digitized" : "") + (l.gameObject.activeSelf ? "" : ", gone"))),
+			},
+			values = () => "player " + player.transform.position + ", listener " + AudioListener.volume.ToString("F2") + string.Concat(landmarks.Where(l => l.dissolveCount > 0).Select(l => ", " + l.name + " dissolving " + l.dissolveCount.ToString("F2"))),
+			head = () => {
+				Landmark next = landmarks.Where(l => !l.digitized).OrderBy(l => Vector3.Distance(l.transform.position, camera.transform.position)).FirstOrDefault();
+				if (next != null) camera.transform.LookAt(next.transform.position + Vector3.up * 2);
 			},
 		};
 	}

@@ -27,4 +27,25 @@ public class SceneTests {
 		Assert.True(thrown > 0);
 		Assert.Contains(log.Skip(thrown), l => l.StartsWith("12.") && l.EndsWith("trilobite pieces 0"));
 	}
+
+	[Fact]
+	public void IslandPullsThePlayerToTheFruitAndLoadsBeingBeta() {
+		var log = Host.Run("island");
+		Assert.Equal("loaded: beingBeta", log.Last());
+		Assert.True(Vector3.Distance(GameObject.Find("fruit").transform.position, GameObject.Find("Main Camera").transform.position) < 2f);
+		Assert.Contains(log, l => l.EndsWith("arm shown"));
+	}
+
+	[Fact]
+	public void ItalyDigitizesEachLandmarkOnceAndLoadsAdLand() {
+		var log = Host.Run("italy");
+		Assert.Equal("loaded: adLand", log.Last());
+		Assert.Contains("ferrara digitized, gone, firenze digitized, gone, pisa digitized, gone, roma digitized, gone", log.Select(l => l.Substring(l.IndexOf(' ') + 1)));
+		Assert.Equal(4, log.Where(l => l.Contains("phone raised, shots")).Max(l => int.Parse(l.Substring(l.LastIndexOf(' ')))));
+	}
+
+	[Fact]
+	public void ItalyLoadsIslandOnQ() {
+		Assert.Equal("loaded: island", Host.Run("italy", new KeyValuePair<KeyCode, float>(KeyCode.Q, 1f)).Last());
+	}
 }
