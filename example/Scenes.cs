@@ -19,7 +19,7 @@ public class Scene {
 
 public static class Scenes {
 
-	public static readonly string[] names = { "titles", "ocean", "island", "italy" };
+	public static readonly string[] names = { "titles", "ocean", "island", "italy", "maleGaze", "panopticon", "memento" };
 
 	public static Scene Build(string name) {
 		switch (name) {
@@ -27,6 +27,9 @@ public static class Scenes {
 			case "ocean": return Ocean();
 			case "island": return Island();
 			case "italy": return Italy();
+			case "maleGaze": return MaleGaze();
+			case "panopticon": return Panopticon();
+			case "memento": return Memento();
 			default: throw new ArgumentException("no scene " + name);
 		}
 	}
@@ -54,7 +57,8 @@ public static class Scenes {
 			}
 			if (Time.timeSinceLevelLoad >= second + 1) {
 				second++;
-				print(time + scene.values());
+				string values = scene.values();
+				if (values != "") print(time + values);
 			}
 			string active = SceneManager.GetActiveScene().name;
 			if (active != name) {
@@ -242,6 +246,100 @@ public static class Scenes {
 				Landmark next = landmarks.Where(l => !l.digitized).OrderBy(l => Vector3.Distance(l.transform.position, camera.transform.position)).FirstOrDefault();
 				if (next != null) camera.transform.LookAt(next.transform.position + Vector3.up * 2);
 			},
+		};
+	}
+
+	static Scene MaleGaze() {
+		Camera camera = MainCamera(null, new Vector3(0, 1.6f, 0));
+		AudioSource ding = Make("elevatorDing", null, new Vector3(0, 3, 0)).AddComponent<AudioSource>();
+		Make("guySkin", null, Vector3.zero).AddComponent<Renderer>();
+		Renderer[] floors = new Renderer[6];
+		for (int i = 0; i < 6; i++) floors[i] = Make("floor" + (i + 1), null, new Vector3(-1 + i * 0.4f, 2.5f, 1.5f)).AddComponent<Renderer>();
+		string[] people = { "woman", "man", "girl" };
+		List<ElevatorPerson> persons = new List<ElevatorPerson>();
+		for (int i = 0; i < people.Length; i++) {
+			GameObject person = Make(people[i], null, new Vector3(i - 1, 0, 2));
+			persons.Add(person.AddComponent<ElevatorPerson>());
+			GameObject body = Make("body", person.transform, new Vector3(0, 1.6f, 0));
+			body.AddComponent<Renderer>();
+			body.AddComponent<SphereCollider>().radius = 0.3f;
+		}
+
+		GameObject main = new GameObject("main");
+		main.AddComponent<levelFader>();
+		main.AddComponent<MainMaleGaze>();
+		return new Scene {
+			events = new Func<string>[] {
+				() => "lit floors: " + string.Join(" ", floors.Where(f => f.material.GetColor("_EmissionColor").r > 1).Select(f => f.name)) + ", dings " + ding.plays,
+			},
+			values = () => string.Join(", ", persons.Select(p => p.name + " xRay " + p.xRay.ToString("F2") + " shown " + p.GetComponentsInChildren<Renderer>()[0].material.GetFloat("_xRay").ToString("F2"))),
+			head = () => camera.transform.LookAt(persons[1].transform.position + new Vector3(0, 1.6f, 0)),
+		};
+	}
+
+	static Scene Panopticon() {
+		string[] parts = { "walls", "bedbox", "floor", "bed", "pillow", "sink", "toilet" };
+		GameObject player = Make("player", null, Vector3.zero);
+		GameObject cam = Make("cam", player.transform, Vector3.zero);
+		cam.tag = "MainCamera";
+		Camera camera = cam.AddComponent<Camera>();
+		AudioSource detection = Make("detection", null, Vector3.zero).AddComponent<AudioSource>();
+		GameObject gui = Make("VRGUI", null, Vector3.zero);
+		gui.AddComponent<Renderer>();
+		gui.AddComponent<Reticle>().CameraFacing = camera;
+		GameObject roomBaked = Make("roomBaked", null, new Vector3(0, -100, 0));
+		GameObject room = Engine.Prefab(new GameObject("room"));
+		for (int i = 0; i < parts.Length; i++) {
+			Renderer baked = Make(parts[i], roomBaked.transform, Vector3.zero).AddComponent<Renderer>();
+			baked.lightmapIndex = 1;
+			baked.lightmapScaleOffset = new Vector4(0.5f, 0.5f, 0.1f * i, 0);
+			Make(parts[i], room.transform, Vector3.zero).AddComponent<Renderer>();
+		}
+		foreach (string model in new[] { "prisoner", "prisonerWoman" }) {
+			GameObject prisoner = Make(model, room.transform, Vector3.zero);
+			prisoner.AddComponent<Animator>();
+			prisoner.AddComponent<Renderer>();
+			prisoner.AddComponent<Prisoner>();
+		}
+		// Pose points, in the cell's own space: the cell faces the centre along its forward.
+		for (int i = 0; i < 3; i++) Make("obedient_" + i, room.transform, new Vector3(i * 0.3f - 0.3f, 0, -0.4f));
+		for (int i = 0; i < 2; i++) Make("disobedient_" + i, room.transform, new Vector3(i * 0.4f - 0.2f, 0.2f, 0.3f));
+
+		GameObject main = new GameObject("main");
+		main.AddComponent<levelFader>();
+		MainPanopticon panopticon = main.AddComponent<MainPanopticon>();
+		panopticon.roomBaked = roomBaked;
+		panopticon.roomPrefab = room;
+		panopticon.cam = cam;
+		panopticon.PUNISHED = 60;
+		panopticon.detectColor = new Color(1, 0.1f, 0.1f);
+		Func<IEnumerable<Prisoner>> prisoners = () => Engine.All<Prisoner>().Where(p => p.cell != null);
+		return new Scene {
+			events = new Func<string>[] {
+				() => "cells " + Engine.All<Transform>().Count(t => t.name == "room(Clone)") + ", lowest row " + prisoners().Min(p => p.cell.transform.position.y).ToString("F1") + ", highest row " + prisoners().Max(p => p.cell.transform.position.y).ToString("F1"),
+				() => "reticle " + (gui.activeSelf ? "shown" : "hidden"),
+			},
+			values = () => "height " + player.transform.position.y.ToString("F2") + ", detection " + detection.volume.ToString("F2") + ", punished " + panopticon.punished
+				+ string.Concat(prisoners().Where(p => p.exposure > 0).Select(p => ", exposure " + p.exposure.ToString("F2"))),
+			// The player first looks up, then for the nearest disobedient prisoner.
+			head = () => {
+				cam.transform.rotation = Quaternion.Euler(-80, 0, 0);
+				if (Time.timeSinceLevelLoad < 12) return;
+				Prisoner target = prisoners().Where(p => p.disobedient).OrderBy(p => Vector3.Distance(p.transform.position, cam.transform.position)).FirstOrDefault();
+				if (target != null) cam.transform.LookAt(target.transform.position);
+			},
+		};
+	}
+
+	static Scene Memento() {
+		GameObject character = Make("character", null, new Vector3(0, 0, 3));
+		Animator animator = character.AddComponent<Animator>();
+		character.AddComponent<Renderer>();
+		Prisoner prisoner = character.AddComponent<Prisoner>();
+		new GameObject("main").AddComponent<mementoMain>().character = character;
+		return new Scene {
+			events = new Func<string>[] { () => "character " + (prisoner.dead ? "dead, playing " + animator.currentState : "alive") },
+			seconds = 3,
 		};
 	}
 }

@@ -14,7 +14,7 @@ namespace UnityEngine {
 		public float farClipPlane = 1000;
 		public Color backgroundColor;
 
-		public static Camera main { get { return Engine.All<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera"); } }
+		public static Camera main { get { return Engine.Cameras().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 		public float aspect { get { return (float)pixelWidth / pixelHeight; } }
@@ -159,7 +159,7 @@ namespace UnityEngine {
 			}
 			set { sharedMaterial = value; }
 		}
-		public bool isVisible { get { return enabled && Engine.All<Camera>().Any(c => c.enabled && c.Sees(transform.position)); } }
+		public bool isVisible { get { return enabled && Engine.Cameras().Any(c => c.Sees(transform.position)); } }
 		internal override void Reset() { own = false; }
 	}
 

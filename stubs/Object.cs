@@ -84,6 +84,7 @@ namespace UnityEngine {
 			c.gameObject = this;
 			components.Add(c);
 			Engine.components.Add(c);
+			if (c is Camera) Engine.cameras.Add((Camera)c);
 		}
 
 		public T AddComponent<T>() where T : Component, new() {

@@ -48,4 +48,31 @@ public class SceneTests {
 	public void ItalyLoadsIslandOnQ() {
 		Assert.Equal("loaded: island", Host.Run("italy", new KeyValuePair<KeyCode, float>(KeyCode.Q, 1f)).Last());
 	}
+
+	[Fact]
+	public void MaleGazeLightsFloorsOneToSixWithADingAndRaisesTheGazedXRay() {
+		var log = Host.Run("maleGaze");
+		var lit = log.Where(l => l.Contains("lit floors: floor")).Select(l => l.Substring(l.IndexOf(": floor") + 2, 6)).ToList();
+		Assert.Equal(new[] { "floor1", "floor2", "floor3", "floor4", "floor5", "floor6" }, lit);
+		Assert.Contains(log, l => l.EndsWith("lit floors: , dings 12"));
+		Assert.Contains(log, l => l.Contains("woman xRay 0.00 shown 0.00, man xRay 2.03 shown 1.00"));
+		Assert.Equal("loaded: italy", log.Last());
+	}
+
+	[Fact]
+	public void PanopticonRisesReplacesRowsAndPunishesTheWatchedDisobedientThenLoadsDrone() {
+		var log = Host.Run("panopticon");
+		Assert.StartsWith("0.02s cells 400, lowest row 0.0, highest row 22.8", log[0]);
+		Assert.Contains(log, l => l.Contains("cells 400, lowest row 3.6, highest row 26.4"));
+		Assert.Contains(log, l => l.EndsWith("reticle shown"));
+		var punished = log.Where(l => l.Contains("detection 3.00, punished")).Select(l => int.Parse(l.Split(", ")[2].Substring(9))).ToList();
+		Assert.True(punished.Last() > 60 && punished.Last() > punished.First());
+		Assert.Equal("loaded: drone", log.Last());
+	}
+
+	[Fact]
+	public void MementoKillsTheCharacterOnClick() {
+		var log = Host.Run("memento", new KeyValuePair<KeyCode, float>(KeyCode.Mouse0, 1f));
+		Assert.Equal(new[] { "0.02s character alive", "1.03s character dead, playing death" }, log.Take(2));
+	}
 }
