@@ -13,6 +13,8 @@ namespace UnityEngine {
 		public float fieldOfView = 60;
 		public float farClipPlane = 1000;
 		public Color backgroundColor;
+		// Where the camera's image effects draw; a fresh texture stands for the screen when null.
+		public RenderTexture targetTexture;
 
 		public static Camera main { get { return Engine.Cameras().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
 		public int pixelWidth { get { return Screen.width; } }
