@@ -157,11 +157,13 @@ public static class Scenes {
 		ocean.sunFlareMaxColor = Color.white;
 
 		// Creatures leave the scene only when eaten.
-		List<SeaCreature> spawned = new List<SeaCreature>();
+		List<SeaCreature> seen = new List<SeaCreature>();
 		return new Scene {
 			events = new Func<string>[] {
-				() => "creatures spawned " + spawned.Union(Engine.All<SeaCreature>()).Count(),
-				() => "eaten " + (spawned = spawned.Union(Engine.All<SeaCreature>()).ToList()).Count(c => c == null) + ", tracked " + ocean.slugs.Count,
+				() => {
+					seen = seen.Union(Engine.All<SeaCreature>()).ToList();
+					return "creatures spawned " + seen.Count + ", eaten " + seen.Count(c => c == null) + ", tracked " + ocean.slugs.Count;
+				},
 				() => "trilobite pieces " + Engine.All<triloPiece>().Count(),
 			},
 			// The pieces sink and, in their last second, fade.

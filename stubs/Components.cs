@@ -139,7 +139,6 @@ namespace UnityEngine {
 		public void SetVector(string property, Vector4 v4) { values[property] = v4; }
 		public Vector4 GetVector(string property) { object v; return values.TryGetValue(property, out v) ? (Vector4)v : new Vector4(); }
 		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 	}
 
 	public class Renderer : Component {
