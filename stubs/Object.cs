@@ -26,10 +26,8 @@ namespace UnityEngine {
 		public static void DestroyImmediate(Object o) { Engine.Kill(o); }
 
 		public static Object Instantiate(Object original) {
-			GameObject copy = Copy((GameObject)original, null);
-			copy.name = original.name + "(Clone)";
-			Engine.Wake(copy);
-			return copy;
+			Transform t = ((GameObject)original).transform;
+			return Instantiate(original, t.position, t.rotation);
 		}
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			GameObject copy = Copy((GameObject)original, null);
