@@ -216,7 +216,7 @@ public static class Scenes {
 		Make("phoneCamera", phone.transform, Vector3.zero).AddComponent<Camera>();
 		foreach (string sound in new[] { "teleportSound", "movementSound", "ambientSound" }) Make(sound, null, Vector3.zero).AddComponent<AudioSource>();
 
-		string[] names = { "ferrara", "firenze", "pisa", "roma" };
+		string[] names = { "ferrara", "firenze", "pisa", "roma", "puglia" };
 		List<Landmark> landmarks = new List<Landmark>();
 		for (int i = 0; i < names.Length; i++) {
 			GameObject landmark = Make(names[i], null, new Vector3(i % 2 == 0 ? -20 : 20, 0, 40 + i * 30));

@@ -105,10 +105,6 @@ public class mainItaly : MonoBehaviour {
 		landmarks.Add (GameObject.Find ("pisa"));
 		landmarks.Add (GameObject.Find ("roma"));
 		landmarks.Add (GameObject.Find ("puglia"));
-		// A landmark missing from the scene is left out, so that the last souvenir can end the scene.
-		while (landmarks.Contains (null)) {
-			landmarks.Remove (null);
-		}
 
 		cameraOn = false;
 		cameraCount = 0;
@@ -147,7 +143,7 @@ public class mainItaly : MonoBehaviour {
 
 		for (var i = 0; i < landmarks.Count; i++) {
 
-			// Entries whose landmark was destroyed are null and are skipped.
+			// Entries that GameObject.Find did not resolve are null and are skipped.
 			GameObject lm = landmarks[i] as GameObject;
 			landmark = null;
 

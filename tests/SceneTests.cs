@@ -40,8 +40,8 @@ public class SceneTests {
 	public void ItalyDigitizesEachLandmarkOnceAndLoadsAdLand() {
 		var log = Host.Run("italy");
 		Assert.Equal("loaded: adLand", log.Last());
-		Assert.Contains("ferrara digitized, gone, firenze digitized, gone, pisa digitized, gone, roma digitized, gone", log.Select(l => l.Substring(l.IndexOf(' ') + 1)));
-		Assert.Equal(4, log.Where(l => l.Contains("phone raised, shots")).Max(l => int.Parse(l.Substring(l.LastIndexOf(' ')))));
+		Assert.Contains("ferrara digitized, gone, firenze digitized, gone, pisa digitized, gone, roma digitized, gone, puglia digitized, gone", log.Select(l => l.Substring(l.IndexOf(' ') + 1)));
+		Assert.Equal(5, log.Where(l => l.Contains("phone raised, shots")).Max(l => int.Parse(l.Substring(l.LastIndexOf(' ')))));
 	}
 
 	[Fact]
