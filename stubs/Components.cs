@@ -133,11 +133,12 @@ namespace UnityEngine {
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public bool HasProperty(string property) { return values.ContainsKey(property); }
 		public void SetColor(string property, Color c) { values[property] = c; }
-		public Color GetColor(string property) { object v; return values.TryGetValue(property, out v) ? (Color)v : Color.white; }
+		public Color GetColor(string property) { return Get(property, Color.white); }
 		public void SetFloat(string property, float f) { values[property] = f; }
-		public float GetFloat(string property) { object v; return values.TryGetValue(property, out v) ? (float)v : 0; }
+		public float GetFloat(string property) { return Get(property, 0f); }
 		public void SetVector(string property, Vector4 v4) { values[property] = v4; }
-		public Vector4 GetVector(string property) { object v; return values.TryGetValue(property, out v) ? (Vector4)v : new Vector4(); }
+		public Vector4 GetVector(string property) { return Get(property, new Vector4()); }
+		T Get<T>(string property, T unset) { object v; return values.TryGetValue(property, out v) ? (T)v : unset; }
 		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
 	}
 
