@@ -217,7 +217,17 @@ namespace UnityEngine {
 	public class Texture2D : Texture {
 		TextureFormat format;
 		Color[] pixels;
-		public static Texture2D whiteTexture { get { Texture2D t = new Texture2D(4, 4, TextureFormat.RGBA32, false); t.SetPixels(Enumerable.Repeat(Color.white, 16).ToArray()); return t; } }
+		static Texture2D white;
+		// One shared texture, made on first use: levelFader draws it every frame.
+		public static Texture2D whiteTexture {
+			get {
+				if (white == null) {
+					white = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+					white.SetPixels(Enumerable.Repeat(Color.white, 16).ToArray());
+				}
+				return white;
+			}
+		}
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) {
 			this.width = width;
