@@ -61,7 +61,7 @@ public class Billboard : MonoBehaviour {
 				// Scale eases from 1.5x at half the duration down to 1x at the end.
 				this.gameObject.transform.localScale = initialScale *(map(watchCount,WATCH_DURATION *0.5f,0f,1.5f,1f));
 				float tempTime = map(watchCount,WATCH_DURATION*0.9f,0f,0f,1f);
-				this.gameObject.transform.position = Vector3.Lerp(initialPosition,forwardPosition,tempTime);
+				this.gameObject.transform.position = Vector3.Lerp(forwardPosition,initialPosition,tempTime);
 			}
 			// finish for the watchcycle 
 			else if(watchCount < WATCH_DURATION *0.5f){

@@ -50,7 +50,11 @@ public class ObjectTests {
 		Assert.Equal(0.2f, cycle.delay);
 		Host.Frames(5);
 		Assert.True(sound.volume > volume);
-		Host.Frames(20);
+		Host.Frames(6);
+		float back = Vector3.Distance(board.transform.position, new Vector3(0, 0, 5));
+		Host.Frames(3);
+		Assert.True(Vector3.Distance(board.transform.position, new Vector3(0, 0, 5)) < back);
+		Host.Frames(11);
 		Assert.Equal(new Vector3(0, 0, 5), board.transform.position);
 		Assert.Equal(0.5f, cycle.targetVolume);
 		Assert.InRange(cycle.delay, billboard.MIN_SPEED, billboard.MAX_SPEED);
