@@ -175,7 +175,7 @@ public class mainItaly : MonoBehaviour {
 				if (distanceTo < closestDistScreen && screenPoint.z > 0) {
 				
 					if (shotable) {
-						if (Mathf.Abs (distanceTo - cameraDist) < 10) {
+						if (Mathf.Abs (distanceTo - closestDistScreen) < 10) {
 							if (distanceTotal < cameraDist) {
 								closestDistScreen = distanceTo;
 								cameraDist = distanceTotal;
