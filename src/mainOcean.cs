@@ -168,7 +168,7 @@ public class mainOcean : MonoBehaviour{
 			Vector3 posit = new Vector3(Mathf.Cos(angle)*r,0,Mathf.Sin(angle)*r);
 			GameObject source = (GameObject)Instantiate(sourcePrefab);
 			source.transform.parent = ambiance.transform;
-			source.transform.position = posit;
+			source.transform.localPosition = posit;
 			if(i == 0){
 				deepA = source.GetComponent<AudioSource>();
 				AudioClip fx = Resources.Load("sound/deepA") as AudioClip;
