@@ -8,7 +8,7 @@ public class ConstantRotation : MonoBehaviour {
 
 	void Start () {
         axis = axis.normalized;
-        initialRotation = transform.rotation;
+        initialRotation = transform.localRotation;
 	}
 	
 	void Update () {
@@ -17,6 +17,6 @@ public class ConstantRotation : MonoBehaviour {
 		if (angleRot >= 360) {
 			angleRot = 0;
 		}
-        transform.localRotation = Quaternion.AngleAxis(angleRot, axis);
+        transform.localRotation = initialRotation * Quaternion.AngleAxis(angleRot, axis);
 	}
 }
