@@ -276,7 +276,7 @@ public class MainPanopticon : MonoBehaviour {
   				float angle = Vector3.Angle(targetDir, forward);  // Get angle between forward vector of player and target direction vector of player.
 
   				float distance = Vector3.Distance(p.transform.position, cam.transform.position);
-  				if ((p.transform.position.y > cam.transform.position.y && distance < 3.5f) || distance < 6f) { //limit on vertical line radius
+  				if ((p.transform.position.y > cam.transform.position.y && distance < 3.5f) || (p.transform.position.y <= cam.transform.position.y && distance < 6f)) { //limit on vertical line radius
 	  				if (angle < closest) {
 	  					closestGuy = p;
 	  					closest = angle;
