@@ -76,9 +76,9 @@ public class Landmark : MonoBehaviour {
 	/// Linear remap. OldMin equal to OldMax divides by zero.
 	/// </summary>
 	public static float map(float OldValue, float OldMin, float OldMax, float NewMin, float NewMax){
-		float x1 = OldMax - OldMin;
-		float x2 = NewMax - NewMin;
-		float x3 = ((OldValue - OldMin) * x2) / x1 + NewMin;
-		return x3;
+		float OldRange = OldMax - OldMin;
+		float NewRange = NewMax - NewMin;
+		float NewValue = ((OldValue - OldMin) * NewRange) / OldRange + NewMin;
+		return NewValue;
 	}
 }
