@@ -224,12 +224,12 @@ public class mainItaly : MonoBehaviour {
 
 
 
-			Vector3 fruitVec = posInWorld - camera.transform.position;
+			Vector3 targetVec = posInWorld - camera.transform.position;
 			// Speed is MAX_SPEED with the target centred and MIN_SPEED at the zone edge. The step
 			// also scales with the unnormalised distance vector.
 			var t = map (closestDistScreen, 0, cameraDistScreen, MAX_SPEED, MIN_SPEED);
 
-			characterController.Move (fruitVec * t * Time.deltaTime);
+			characterController.Move (targetVec * t * Time.deltaTime);
 			// Pins the player height so the move toward raised landmark points does not lift the
 			// player.
 			player.transform.position = new Vector3 (player.transform.position.x, PLAYER_Y, player.transform.position.z);
@@ -292,10 +292,10 @@ public class mainItaly : MonoBehaviour {
 			// the overshoot of cameraCount.
 			t = t * t * (3f - 2f * t);
 			t = Mathf.Clamp01 (t);
-			Vector3 vector = camera.transform.position + camera.transform.forward * phoneDistance;
+			Vector3 raisedPosition = camera.transform.position + camera.transform.forward * phoneDistance;
 			// The lowered rest position, given in camera-local space.
-			Vector3 vector2 = camera.transform.TransformPoint(0.5f, -0.644f, 0.5f);
-			phone.transform.position = Vector3.Lerp(vector2, vector, t);
+			Vector3 loweredPosition = camera.transform.TransformPoint(0.5f, -0.644f, 0.5f);
+			phone.transform.position = Vector3.Lerp(loweredPosition, raisedPosition, t);
 
 			// Each offset lies within plus or minus half of drunk, and shaky sets how fast it
 			// changes.
