@@ -88,8 +88,7 @@ public class MainPanopticon : MonoBehaviour {
 		alpha = 360/sides;
 		// The distance from the centre to each cell face that makes cells of width side meet edge
 		// to edge; 0.6 / tan(9°) ≈ 3.79.
-		float n = (side/2f)/Mathf.Tan(((alpha/2)*(Mathf.PI/180)));
-		radius = n;
+		radius = (side/2f)/Mathf.Tan(((alpha/2)*(Mathf.PI/180)));
 		for (int i = 0; i < floors; i++) {
 			int disobedience = -1;
 			// About one row in three gets a single disobedient cell.
@@ -111,7 +110,7 @@ public class MainPanopticon : MonoBehaviour {
 				if (j == disobedience) {
 					disob = true;
 				}
-				GameObject cell = createCell(shellPosition, shellRotation, disob);
+				createCell(shellPosition, shellRotation, disob);
 			}
 		}
 
@@ -137,19 +136,14 @@ public class MainPanopticon : MonoBehaviour {
 	/// refers to one cell in both lists.
 	/// </summary>
 	GameObject createCell(Vector3 pos, Quaternion rot, bool disob) {
-		GameObject cell = (GameObject)UnityEngine.Object.Instantiate(roomPrefab, pos, rot);
+		GameObject cell = (GameObject)Instantiate(roomPrefab, pos, rot);
 		// Copy each baked part's lightmap index and scale/offset so the instance reuses the baked
 		// room's lighting; each name must exist in both objects.
 		for (int i = 0; i < baked.Length; i++) {
-			string str = baked[i];
-			GameObject object1 = roomBaked.transform.Find(str).gameObject;
-			Renderer rend1 = object1.GetComponent<Renderer>();
-			int lightmapIndex = rend1.lightmapIndex;
-			Vector4 lightmapScaleOffset = rend1.lightmapScaleOffset;
-			GameObject object2 = cell.transform.Find(str).gameObject;
-			Renderer rend2 = object2.GetComponent<Renderer>();
-			rend2.lightmapIndex = lightmapIndex;
-			rend2.lightmapScaleOffset = lightmapScaleOffset;
+			Renderer bakedRenderer = roomBaked.transform.Find(baked[i]).GetComponent<Renderer>();
+			Renderer cellRenderer = cell.transform.Find(baked[i]).GetComponent<Renderer>();
+			cellRenderer.lightmapIndex = bakedRenderer.lightmapIndex;
+			cellRenderer.lightmapScaleOffset = bakedRenderer.lightmapScaleOffset;
 		}
 
 		if (pos.y > topCell) {
@@ -236,7 +230,7 @@ public class MainPanopticon : MonoBehaviour {
 				if (j == generate) {
 					disob = true;
 				}
-				GameObject cell = createCell(shellPosition, shellRotation, disob);
+				createCell(shellPosition, shellRotation, disob);
 			}
 			for (int k = 0; k < sides; k++) {
 				// The oldest row is always the first sides entries, because rows are appended in
@@ -268,8 +262,7 @@ public class MainPanopticon : MonoBehaviour {
 				p.GetComponent<Prisoner>().resumeAnimation();
 			}
 
-			Prisoner pris = p.GetComponent<Prisoner>();
-			if (pris.disobedient && !p.GetComponent<Prisoner>().dead) {
+			if (prison.disobedient && !p.GetComponent<Prisoner>().dead) {
 				Vector3 targetDir = p.transform.position - cam.transform.position;  // Get vector from player to target
     			Vector3 forward = cam.transform.forward;  // Get forward vector of player
     			
