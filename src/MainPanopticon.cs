@@ -153,9 +153,9 @@ public class MainPanopticon : MonoBehaviour {
 		cells.Add(cell);
 		
 		// One of the two prisoner models is kept at random and the other destroyed.
-		bool man = Random.Range(0, 2) == 0;
+		bool woman = Random.Range(0, 2) == 0;
 		GameObject prisoner = null;
-		if (man) {
+		if (woman) {
 			prisoner = cell.transform.Find("prisonerWoman").gameObject;
 			Destroy(cell.transform.Find("prisoner").gameObject);
 		} else {
