@@ -24,13 +24,13 @@ public class Landmark : MonoBehaviour {
 			dissolveCount -= Time.deltaTime;
 			// The count falling from 2 to 0 maps to progress from 0 to 1; a count of 1.5 gives
 			// 0.25.
-			float dissolveDuration = map (dissolveCount, DISSOLVE_DURATION, 0.0f, 0.0f, 1.0f);
+			float dissolveProgress = map (dissolveCount, DISSOLVE_DURATION, 0.0f, 0.0f, 1.0f);
 			//translate into an eased value
-			dissolveDuration = 1-Mathf.Cos(dissolveDuration*Mathf.PI*.5f);
-			dissolveDuration = Mathf.Clamp01(dissolveDuration);
+			dissolveProgress = 1-Mathf.Cos(dissolveProgress*Mathf.PI*.5f);
+			dissolveProgress = Mathf.Clamp01(dissolveProgress);
 			foreach(Renderer curRend in renderers){
 				if(curRend.material.HasProperty("_topcolor")){
-					curRend.material.SetFloat("_dissolve", dissolveDuration);
+					curRend.material.SetFloat("_dissolve", dissolveProgress);
 				} else { 
 					Color materialColor;
 					materialColor = curRend.material.color;
