@@ -89,7 +89,7 @@ public class Billboard : MonoBehaviour {
 		// The next Update replaces this with the tween, which grows from zero.
 		this.gameObject.transform.localScale = initialScale;
 		isOpen = true;
-		counter = 1f;
+		counter = tweenTime;
 
 		audioSource.enabled = true;
 
@@ -97,7 +97,7 @@ public class Billboard : MonoBehaviour {
 	public void close(){
 		this.gameObject.transform.localScale = Vector3.zero;
 		isOpen = false;
-		counter = 1f;
+		counter = tweenTime;
 		audioSource.enabled = false;
 
 	}
